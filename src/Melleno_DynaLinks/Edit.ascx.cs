@@ -9,9 +9,6 @@ using System.Data;
 using DotNetNuke;
 using DotNetNuke.Services.Exceptions;
 using DotNetNuke.Entities.Modules;
-using DotNetNuke.Common.Utilities;
-using DotNetNuke.Security.Roles;
-using DotNetNuke.Security;
 
 namespace DotNetNuke.Modules.ElvoDor
 {
@@ -805,7 +802,7 @@ namespace DotNetNuke.Modules.ElvoDor
                 lblCustomErrorMsg.Visible = true;
                 return false;
             }
-            if ((radCustomLinkTypeFile.Checked == true) && (ddlCustomFiles.SelectedIndex == 0))
+            if ((radCustomLinkTypeFile.Checked == true) && (ddlCustomFiles.SelectedIndex < 1))
             {
                 strErrorMsg = DotNetNuke.Services.Localization.Localization.GetString("CustomLinkFileError", LocalResourceFile);
                 lblCustomErrorMsg.Text = strErrorMsg;

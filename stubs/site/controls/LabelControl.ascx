@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="DotNetNuke.UI.UserControls.LabelControl" %>
+<%-- Stand-in for DotNetNuke's label control: shows its Text --%>
+<span class="SubHead"><%= Text %></span>
