@@ -30,16 +30,16 @@ const choose = (id, label) => post(() => $(id).selectOption({ label }));
 const options = (id) => $(id).locator('option').allTextContents();
 const links = () => $('tblCustomLinks').locator('a').evaluateAll((all) =>
     all.map((a) => [a.textContent, a.getAttribute('href'), a.title, a.target]));
+const titles = async () => (await links()).map((l) => l[0]);
 const linkRow = (title) => $('tblCustomLinks').locator('tr', { has: page.getByRole('link', { name: title, exact: true }) });
 const rowButton = (title, what) => post(() => linkRow(title).locator(`input[id*="CustomDynaLink${what}"]`).click());
 
-async function addLink(type, title, alt, fill, newWindow) {
+async function addLink(type, title, alt, fill) {
     await click('cmdAddNew');
     if (type !== 'Page') await click('radCustomLinkType' + (type === 'File' ? 'File' : 'URL'));
     await $('txtCustomTitle').fill(title);
     await $('txtCustomAlt').fill(alt);
     await fill();
-    await $('chkCustomExtWin').setChecked(!!newWindow);
     await click('cmdCustomSave');
 }
 
@@ -100,7 +100,7 @@ test('jobs 3, 5 and 10: custom mode, each link type added, each validation messa
     await $('ddlCustomFiles').selectOption({ label: 'guide.pdf' });
     await click('cmdCustomSave');
 
-    await addLink('URL', 'Docs', 'Documentation', () => $('txtCustomExtURL').fill('http://example.org/docs'), false);
+    await addLink('URL', 'Docs', 'Documentation', () => $('txtCustomExtURL').fill('http://example.org/docs'));
     assert.deepStrictEqual(await links(), [
         ['Team', '/About/Team.aspx', 'Our team', ''],
         ['Example', 'http://example.org/page', 'An example site', '_blank'],
@@ -112,7 +112,7 @@ test('jobs 3, 5 and 10: custom mode, each link type added, each validation messa
 test('job 4: the saved links are listed on reopening, in order, with up and down but at the ends', async () => {
     await open(2);
     assert.ok(await $('radCustomLinks').isChecked());
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Example', 'Guide', 'Docs']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Example', 'Guide', 'Docs']);
     const buttons = await $('tblCustomLinks').locator('tr').evaluateAll((rows) => rows.map((row) =>
         [...row.querySelectorAll('input[type=image]')].map((b) => b.id.replace(/.*CustomDynaLink(\D+)\d+$/, '$1'))));
     const middle = ['Edit', 'Del', 'Up', 'Down'];
@@ -122,13 +122,13 @@ test('job 4: the saved links are listed on reopening, in order, with up and down
 test('job 8: up and down swap a link with its neighbour', async () => {
     await open(2);
     await rowButton('Team', 'Down');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Example', 'Team', 'Guide', 'Docs']);
+    assert.deepStrictEqual(await titles(), ['Example', 'Team', 'Guide', 'Docs']);
     await rowButton('Docs', 'Up');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Example', 'Team', 'Docs', 'Guide']);
+    assert.deepStrictEqual(await titles(), ['Example', 'Team', 'Docs', 'Guide']);
     await rowButton('Example', 'Down');
     await rowButton('Guide', 'Up');
     await rowButton('Guide', 'Up');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Guide', 'Example', 'Docs']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Guide', 'Example', 'Docs']);
 });
 
 test('job 6: edit fills the form with the link and Save changes that same link', async () => {
@@ -166,13 +166,13 @@ test('job 7: delete asks first; No keeps the link, Yes removes it', async () => 
     assert.strictEqual(await $('lblCustomErrorMsg').textContent(), 'Do you really want to delete this quick link?');
     assert.strictEqual(await $('txtCustomTitle').inputValue(), 'Docs');
     await click('cmdCustomNo');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Guide', 'Example site', 'Docs']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Guide', 'Example site', 'Docs']);
     await rowButton('Docs', 'Del');
     assert.ok(await $('cmdCustomYes').isVisible());
     await click('cmdCustomYes');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Guide', 'Example site']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Guide', 'Example site']);
     await open(2);
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Guide', 'Example site']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Guide', 'Example site']);
 });
 
 test('job 2: reference another module: its error, the save, and the module selected on reopening', async () => {
@@ -191,16 +191,16 @@ test('job 2: reference another module: its error, the save, and the module selec
 test('job 9: copy the links of another module after this one\'s own; Copy with no page chosen is refused', async () => {
     await open(1);
     await click('radCustomLinks');
-    await addLink('URL', 'Own', 'Own link', () => $('txtCustomExtURL').fill('http://example.org/own'), false);
+    await addLink('URL', 'Own', 'Own link', () => $('txtCustomExtURL').fill('http://example.org/own'));
     await click('cmdCopyPage');
     assert.deepStrictEqual(await options('ddlTabsCopy'), ['- Select Page -', 'About - LeftPane (2)']);
     await click('cmdCopy');
     assert.strictEqual(await $('lblCopyPageErrorMsg').textContent(), 'Please select the page to copy the quick links from.');
     await $('ddlTabsCopy').selectOption({ label: 'About - LeftPane (2)' });
     await click('cmdCopy');
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Own', 'Team', 'Guide', 'Example site']);
+    assert.deepStrictEqual(await titles(), ['Own', 'Team', 'Guide', 'Example site']);
     await open(2);
-    assert.deepStrictEqual((await links()).map((l) => l[0]), ['Team', 'Guide', 'Example site']);
+    assert.deepStrictEqual(await titles(), ['Team', 'Guide', 'Example site']);
 });
 
 test('job 3: switching to reference mode and saving a reference replaces the module\'s own links', async () => {
