@@ -6,12 +6,12 @@ CREATE TABLE DynaLinks (
     ModeID int NOT NULL,
     ReferencedModuleID int NOT NULL DEFAULT 0,
     CustomLinkTypeID int NOT NULL DEFAULT 0,
-    CustomTitle text NOT NULL DEFAULT '',
+    CustomTitle text DEFAULT '',
     CustomIntTabID int NOT NULL DEFAULT 0,
-    CustomExtURL text NOT NULL DEFAULT '',
+    CustomExtURL text DEFAULT '',
     CustomFolderID int NOT NULL DEFAULT 0,
     CustomFileID int NOT NULL DEFAULT 0,
-    CustomAlt text NOT NULL DEFAULT '',
+    CustomAlt text DEFAULT '',
     CustomExtWin boolean NOT NULL DEFAULT false,
     CustomOrder int NOT NULL DEFAULT 0
 );

@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using DotNetNuke.Modules.ElvoDor;
+using DotNetNuke.Modules.ElvoDor.mainDBTableAdapters;
 using Xunit;
 
 public class SharedClassesTests
@@ -35,5 +36,13 @@ public class SharedClassesTests
     {
         Assert.Equal("", licenseCS.Encrypt(""));
         Assert.Equal("", licenseCS.Decrypt(""));
+    }
+
+    [Fact]
+    public void SaveDynaLink_StoresNullTextsAsEmpty()
+    {
+        new DynaLinksTableAdapter().TALSAVIK_SaveDynaLink(0, 90, 2, 0, 2, null, 0, null, 0, 0, null, false);
+        mainCS.DynaLinkClass link = (mainCS.DynaLinkClass)mainCS.GetTabModuleDynaLinks(90)[0];
+        Assert.Equal("", link.CustomTitle + link.CustomExtURL + link.CustomAlt);
     }
 }

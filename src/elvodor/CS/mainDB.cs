@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using System.Data;
 using Npgsql;
@@ -36,7 +37,7 @@ namespace DotNetNuke.Modules.ElvoDor.mainDBTableAdapters
             lCommand.CommandType = CommandType.StoredProcedure;
             foreach (object objParameter in objParameters)
             {
-                lCommand.Parameters.Add(new NpgsqlParameter { Value = objParameter });
+                lCommand.Parameters.Add(new NpgsqlParameter { Value = objParameter ?? DBNull.Value });
             }
             return lCommand;
         }
