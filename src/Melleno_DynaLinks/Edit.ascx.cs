@@ -579,10 +579,9 @@ namespace DotNetNuke.Modules.ElvoDor
 
         #region New
 
-        private void DisplayCustomLink(long lngTempTabID)
+        private void DisplayCustomLink(long lngDynaLinkID)
         {
-            long longTempFolderID = 0;
-            mainCS.DynaLinkClass objCustomLink = GetDynaLinkFromCollection(colOwnDynaLinks, lngTempTabID);
+            mainCS.DynaLinkClass objCustomLink = GetDynaLinkFromCollection(colOwnDynaLinks, lngDynaLinkID);
 
             plcEditLinksWindow.Visible = true;
             plcCopyWindow.Visible = false;
@@ -611,8 +610,7 @@ namespace DotNetNuke.Modules.ElvoDor
                 plcCustomLinkFile.Visible = false;
                 plcCustomLinkExtURL.Visible = false;
                 ddlCustomPages.Items.Clear();
-                longTempFolderID = objCustomLink.CustomIntTabID;
-                PopulateCustomPagesDropDown(longTempFolderID);
+                PopulateCustomPagesDropDown(objCustomLink.CustomIntTabID);
             }
             if (objCustomLink.CustomLinkTypeID == 2)
             {
@@ -642,9 +640,9 @@ namespace DotNetNuke.Modules.ElvoDor
         private void tmpImageEdit_Click(System.Object sender, System.Web.UI.ImageClickEventArgs e)
         {
             CustomImageButton tmpImageButton = (CustomImageButton)sender;
-            long lngTempTabID = tmpImageButton.DataID;
+            long lngDynaLinkID = tmpImageButton.DataID;
             cmdCustomSave.Visible = true;
-            DisplayCustomLink(lngTempTabID);
+            DisplayCustomLink(lngDynaLinkID);
 
         }
 
@@ -652,10 +650,10 @@ namespace DotNetNuke.Modules.ElvoDor
         {
             string strErrorMsg = string.Empty;
             CustomImageButton tmpImageButton = (CustomImageButton)sender;
-            long lngTempTabID = tmpImageButton.DataID;
-            mainCS.DynaLinkClass objCustomLink = GetDynaLinkFromCollection(colOwnDynaLinks, lngTempTabID);
+            long lngDynaLinkID = tmpImageButton.DataID;
+            mainCS.DynaLinkClass objCustomLink = GetDynaLinkFromCollection(colOwnDynaLinks, lngDynaLinkID);
             txtDynaLinkID.Text = objCustomLink.DynaLinkID.ToString();
-            DisplayCustomLink(lngTempTabID);
+            DisplayCustomLink(lngDynaLinkID);
             strErrorMsg = DotNetNuke.Services.Localization.Localization.GetString("DeleteLinkError", LocalResourceFile);
             lblCustomErrorMsg.Text = strErrorMsg;
             lblCustomErrorMsg.Visible = true;
@@ -667,9 +665,9 @@ namespace DotNetNuke.Modules.ElvoDor
         private void tmpImageUp_Click(System.Object sender, System.Web.UI.ImageClickEventArgs e)
         {
             CustomImageButton tmpImageButton = (CustomImageButton)sender;
-            long lngTempTabID = tmpImageButton.DataID;
+            long lngDynaLinkID = tmpImageButton.DataID;
             DotNetNuke.Modules.ElvoDor.mainDBTableAdapters.DynaLinksTableAdapter tmpTableAdapters = new DotNetNuke.Modules.ElvoDor.mainDBTableAdapters.DynaLinksTableAdapter();
-            tmpTableAdapters.TALSAVIK_MoveDynaLink(lngTempTabID, 1);
+            tmpTableAdapters.TALSAVIK_MoveDynaLink(lngDynaLinkID, 1);
             GetTabModuleDynaLinks();
             tblCustomLinks.Controls.Clear();
             PopulateCustomLinks(false);
@@ -678,9 +676,9 @@ namespace DotNetNuke.Modules.ElvoDor
         private void tmpImageDown_Click(System.Object sender, System.Web.UI.ImageClickEventArgs e)
         {
             CustomImageButton tmpImageButton = (CustomImageButton)sender;
-            long lngTempTabID = tmpImageButton.DataID;
+            long lngDynaLinkID = tmpImageButton.DataID;
             DotNetNuke.Modules.ElvoDor.mainDBTableAdapters.DynaLinksTableAdapter tmpTableAdapters = new DotNetNuke.Modules.ElvoDor.mainDBTableAdapters.DynaLinksTableAdapter();
-            tmpTableAdapters.TALSAVIK_MoveDynaLink(lngTempTabID, 2);
+            tmpTableAdapters.TALSAVIK_MoveDynaLink(lngDynaLinkID, 2);
             GetTabModuleDynaLinks();
             tblCustomLinks.Controls.Clear();
             PopulateCustomLinks(false);
@@ -1035,13 +1033,13 @@ namespace DotNetNuke.Modules.ElvoDor
             }
         }
 
-        private mainCS.DynaLinkClass GetDynaLinkFromCollection(SortedList colTemp, long lngTemp)
+        private mainCS.DynaLinkClass GetDynaLinkFromCollection(SortedList colTemp, long lngDynaLinkID)
         {
             for (int i = 0; i < colTemp.Count; i++)
             {
                 mainCS.DynaLinkClass objTemp = (mainCS.DynaLinkClass)colTemp[i];
 
-                if (objTemp.DynaLinkID == lngTemp)
+                if (objTemp.DynaLinkID == lngDynaLinkID)
                 {
                     return objTemp;
                 }
